@@ -5,10 +5,20 @@ using Assets.Source.Masters;
 
 public class CargoCollider : MonoBehaviour
 {
+    /// <summary>
+    /// In log levels each Cargo-tagged object entering the truck bed counts as a loaded log.
+    /// </summary>
+    void OnTriggerEnter(Collider other)
+    {
+        if (other.tag == "Cargo" && GameMaster.instance.loadLogs)
+        {
+            GameMaster.instance.AddLog();
+        }
+    }
 
     /// <summary>
-    /// Cargo leaving this trigger counts as lost in timed levels, except while logs are being
-    /// loaded.
+    /// Cargo leaving this trigger counts as lost in timed levels; while logs are being loaded it
+    /// uncounts a log.
     /// </summary>
     void OnTriggerExit(Collider other)
     {
@@ -16,15 +26,13 @@ public class CargoCollider : MonoBehaviour
         {
             if (GameMaster.instance.loadLogs)
             {
+                GameMaster.instance.RemoveLog();
                 return;
             }
 
             if (DataContainer.instance.gameMode == DataContainer.GameModes.TIMED_LEVELS)
             {
                 GameMaster.instance.CargoLost();
-
-                // Removes only this component, so one lost cargo is reported once.
-                Destroy(this);
             }
 
         }

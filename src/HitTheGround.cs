@@ -91,6 +91,13 @@ public class HitTheGround : MonoBehaviour {
 	}
 	
 	///<summary>
+	///Reports each collision of the car body to GameMaster, which counts the crash.
+	///</summary>
+	void OnCollisionEnter(Collision collision){
+		GameMaster.instance.AddCrash();
+	}
+
+	///<summary>
 	///Called when clicked the restart button.
 	///</summary>
 	void RestartClicked(){

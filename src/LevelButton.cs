@@ -22,7 +22,7 @@ public class LevelButton : MonoBehaviour
         {
             // levelNum is one-based, so level 1 reads index 0 of levelSettings.
             ls = DataContainer.instance.levelSettings[levelNum - 1];
-            if (ls.state == DataContainer.LevelStates.LOCKED)
+            if (ls.state == DataContainer.LevelSettings.LevelState.Block)
             {
                 lockGO.SetActive(true);
                 lvlText.text = string.Empty;
@@ -55,5 +55,6 @@ public class LevelButton : MonoBehaviour
 		// Both stores take the zero-based index, so button 3 stores 2.
 		DataContainer.instance.currentLevel = levelNum - 1;
 		GameMaster.instance.gameLevel = levelNum -1;
+		GameMaster.instance.ChangeGameState(GameMaster.GameState.ShowAdStart);
 	}
 }

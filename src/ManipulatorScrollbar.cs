@@ -23,8 +23,7 @@ public class ManipulatorScrollbar : MonoBehaviour, IPointerDownHandler, IPointer
 	}
 
 	void Update(){
-		// value follows the scrollbar only while held, so after release it keeps the last dragged
-		// position, not 0.5.
+		// value follows the scrollbar only while held; release puts it back to 0.5.
 		if(pressed)
 			value = GetComponent<Scrollbar>().value;
 	}
@@ -37,5 +36,6 @@ public class ManipulatorScrollbar : MonoBehaviour, IPointerDownHandler, IPointer
 		pressed = false;
 		// Springs back to the middle of the scrollbar's 0 to 1 range on release.
 		GetComponent<Scrollbar>().value = 0.5f;
+		value = 0.5f;
 	}
 }

@@ -69,10 +69,6 @@ public class MenuMaster : MonoBehaviour, IMessaging, ISingleton
                     DataContainer.instance.firstRun = true;
                     PlayerPrefs.SetInt("FirstRun", 0);
                 }
-                else
-                {
-                    DataContainer.instance.firstRun = false;
-                }
                 if (DataContainer.instance.firstRun)
                 {
                     DataContainer.instance.showControlsSetup = true;

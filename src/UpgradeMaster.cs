@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public class UpgradeMaster : MonoBehaviour
 {
-    public int[] prices;
+    public int[] prices = { 0, 200, 400, 800 };
 
     [Header("Buttons")]
     public Button engineBtn;

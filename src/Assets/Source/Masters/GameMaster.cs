@@ -75,6 +75,9 @@ namespace Assets.Source.Masters
         private List<Transform> logsList = new List<Transform>();
         private bool enableCargo;
         private GameObject cargo;
+        public GameObject logPrefab;
+        public Transform[] logSpawnPoints;
+        public GameObject cargoPrefab;
 
         [Header("Offroad Settings")]
         public bool diffLock;
@@ -222,8 +225,9 @@ namespace Assets.Source.Masters
             temp.currentUpCamTransform = UpCamerTransform[numCar];
             UIMaster.instance.ApplyControls();
            
-            // A new listener is added on every start and none are removed, so each replay adds
-            // another call for the headlights of that run's car.
+            // The listener of the previous start is removed, so the button calls the headlights of
+            // this run's car once.
+            LightButtonGameObject.GetComponent<Button>().onClick.RemoveAllListeners();
             LightButtonGameObject.GetComponent<Button>().onClick.AddListener(delegate 
             {
                 clickButtonLight(numCar);
@@ -319,6 +323,7 @@ namespace Assets.Source.Masters
             StopAllCoroutines();
             enableCargo = false;
             enableCrashes = false;
+            countTime = false;
 
             // Ending any cargo run turns off crashes, cargo and all checkpoints.
             if(cargo) Destroy(cargo);
@@ -412,6 +417,8 @@ namespace Assets.Source.Masters
         private void SpawnLogs() 
         {
             _spawnLogsTimer = freerideSpawnLogsTimeout;
+            foreach (Transform point in logSpawnPoints)
+                Instantiate(logPrefab, point.position, point.rotation);
         }
 
         IEnumerator SpawnLogsFreeride()
@@ -423,6 +430,7 @@ namespace Assets.Source.Masters
         IEnumerator SpawnCargo() 
         {
             yield return new WaitForSeconds(1f);
+            cargo = Instantiate(cargoPrefab, playerCarGO.transform.position + Vector3.up, playerCarGO.transform.rotation);
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 using Assets.Source.Audio;
 using Assets.Source.DataControl.GameData;
+using Assets.Source.Libraries.Messenging;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
@@ -154,6 +155,12 @@ namespace Assets.Source.Masters
             }
 
             ApplyControls();
+            // The first level start after a first run asks for the steering once.
+            if (DataContainer.instance.showControlsSetup)
+            {
+                chooseSteeringScreen.SetActive(true);
+                DataContainer.instance.showControlsSetup = false;
+            }
             if (onlyOnce)
             {
                 // Stops any earlier countdown so two countdowns never drive the same text and car
@@ -237,6 +244,7 @@ namespace Assets.Source.Masters
             });
 
             ApplyControls();
+            GameMaster.instance.ChangeGameState(GameMaster.GameState.ShowAdStart);
         }
 
         /// <summary>
