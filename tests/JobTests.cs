@@ -60,7 +60,9 @@ public class JobTests : GameTest
 		Assert.True(Shown("LoadingScreen"));
 		Do("wait 1");
 		Assert.Equal(Data.gameTutorialMessages[0], TextOf("TutorialText"));
-		Do("click TutorialNext", "click TutorialNext", "click TutorialNext");
+		Do("click TutorialNext");
+		Assert.Equal(Data.gameTutorialMessages[1], TextOf("TutorialText"));
+		Do("click TutorialNext", "click TutorialNext");
 		Assert.Equal(Data.levelSettings[0].tutorial, TextOf("TutorialText"));
 		Do("click TutorialNext");
 		Assert.Equal(Play, State);
@@ -207,22 +209,22 @@ public class JobTests : GameTest
 	[Fact]
 	public void SteeringChoiceAppliesToTheCarAndTheControls()
 	{
-		BeginLater();
-		Do("click PlayButton", "click SteeringButton", "click WheelButton");
-		Assert.False(Shown("ChooseSteering"));
+		BeginLater(more: "ControlType=1");
+		StartLevel(1);
+		Assert.True(Shown("SteeringWheel"));
+		Assert.False(Shown("LeftArrow"));
 		Assert.True(Car.steeringWheelControl);
-		Assert.True(Find("SteeringWheel").activeSelf);
-		Assert.False(Find("LeftArrow").activeSelf);
-		Do("click SteeringButton", "click GyroButton");
+		Do("click PauseButton", "click PauseMenuButton", "click SteeringButton", "click GyroButton");
+		Assert.False(Shown("ChooseSteering"));
 		Assert.True(Car.useAccelerometerForSteer);
 		Assert.False(Find("SteeringWheel").activeSelf);
 		Do("click SteeringButton", "click ArrowsButton");
 		Assert.False(Car.steeringWheelControl || Car.useAccelerometerForSteer);
 		Assert.True(Find("LeftArrow").activeSelf);
 		Do("click SteeringButton", "click WheelButton");
-		StartLevel(1);
-		Assert.True(Shown("SteeringWheel"));
 		Assert.True(Car.steeringWheelControl);
+		Assert.True(Find("SteeringWheel").activeSelf);
+		Assert.Equal(DataContainer.ControlTypes.WHEEL, Data.controlType);
 	}
 
 	[Fact]
