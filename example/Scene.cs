@@ -266,6 +266,11 @@ public class Scene
 	void Act(string[] w)
 	{
 		float number = 0;
+		if (!new[] { "click", "press", "release", "slide", "wait", "enter", "exit", "hit", "roll", "drop", "show" }.Contains(w[0]))
+		{
+			Console.WriteLine("unknown command " + w[0]);
+			return;
+		}
 		bool needsName = w[0] != "show" && w[0] != "hit" && w[0] != "roll" && w[0] != "drop" && w[0] != "wait";
 		bool needsNumber = w[0] == "slide" || w[0] == "wait" || w[0] == "hit" || w[0] == "roll" || w[0] == "drop";
 		var numberText = w[0] == "slide" ? w.ElementAtOrDefault(2) : w.ElementAtOrDefault(1);
@@ -278,7 +283,8 @@ public class Scene
 		if (needsName)
 		{
 			target = w.Length > 1 ? Find(w[1]) : null;
-			if (target == null) { Console.WriteLine("no object named " + w.ElementAtOrDefault(1)); return; }
+			if (w.Length < 2) { Console.WriteLine(w[0] + " takes a name"); return; }
+			if (target == null) { Console.WriteLine("no object named " + w[1]); return; }
 			if (!target.activeInHierarchy) { Console.WriteLine(w[1] + " is not shown"); return; }
 		}
 		var rb = car.GetComponent<Rigidbody>();
@@ -320,7 +326,6 @@ public class Scene
 				rb.velocity = new Vector3(rb.velocity.x, -number, rb.velocity.z);
 				break;
 			case "show": Show(); break;
-			default: Console.WriteLine("unknown command " + w[0]); return;
 		}
 		Tick();
 	}
