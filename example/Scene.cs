@@ -19,6 +19,9 @@ public class Scene
 	const float restHeight = 0.5f;
 	static readonly string[] screens = { "UIStartMenu", "ChangeModeMenu", "Garage", "UILevelsMenu", "Tutorial", "LoadingScreen", "UIGame", "UIGameCrane", "Map", "ChooseSteering", "PauseScreen", "WinScreen", "LoseScreen" };
 
+	static readonly string[] withName = { "click", "press", "release", "slide", "enter", "exit" };
+	static readonly string[] withNumber = { "slide", "wait", "hit", "roll", "drop" };
+
 	readonly Dictionary<string, GameObject> named = new Dictionary<string, GameObject>();
 	GameObject car;
 
@@ -266,14 +269,13 @@ public class Scene
 	void Act(string[] w)
 	{
 		float number = 0;
-		if (!new[] { "click", "press", "release", "slide", "wait", "enter", "exit", "hit", "roll", "drop", "show" }.Contains(w[0]))
+		bool needsName = withName.Contains(w[0]), needsNumber = withNumber.Contains(w[0]);
+		if (!needsName && !needsNumber && w[0] != "show")
 		{
 			Console.WriteLine("unknown command " + w[0]);
 			return;
 		}
-		bool needsName = w[0] != "show" && w[0] != "hit" && w[0] != "roll" && w[0] != "drop" && w[0] != "wait";
-		bool needsNumber = w[0] == "slide" || w[0] == "wait" || w[0] == "hit" || w[0] == "roll" || w[0] == "drop";
-		var numberText = w[0] == "slide" ? w.ElementAtOrDefault(2) : w.ElementAtOrDefault(1);
+		var numberText = w.ElementAtOrDefault(needsName ? 2 : 1);
 		if (needsNumber && !float.TryParse(numberText, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
 		{
 			Console.WriteLine(w[0] + " takes a number");
@@ -282,8 +284,8 @@ public class Scene
 		GameObject target = null;
 		if (needsName)
 		{
-			target = w.Length > 1 ? Find(w[1]) : null;
 			if (w.Length < 2) { Console.WriteLine(w[0] + " takes a name"); return; }
+			target = Find(w[1]);
 			if (target == null) { Console.WriteLine("no object named " + w[1]); return; }
 			if (!target.activeInHierarchy) { Console.WriteLine(w[1] + " is not shown"); return; }
 		}
@@ -332,8 +334,9 @@ public class Scene
 
 	static void Pointer(GameObject target, bool down)
 	{
-		foreach (var h in target.GetComponents<IPointerDownHandler>()) if (down) h.OnPointerDown(new PointerEventData());
-		foreach (var h in target.GetComponents<IPointerUpHandler>()) if (!down) h.OnPointerUp(new PointerEventData());
+		var data = new PointerEventData();
+		if (down) foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+		else foreach (var h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
 	}
 
 	void Show()

@@ -23,7 +23,6 @@ namespace UnityEngine
 		public static void DestroyImmediate(Object o) => Engine.Kill(o);
 		public static void DontDestroyOnLoad(Object o) { }
 		public static T[] FindObjectsOfType<T>() => Engine.Live().OfType<T>().ToArray();
-		public static T Instantiate<T>(T original) where T : Object => (T)(Object)Engine.Clone(original as GameObject);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			var copy = Engine.Clone(original as GameObject);
@@ -49,7 +48,6 @@ namespace UnityEngine
 
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-		public bool CompareTag(string t) => tag == t;
 
 		public void SetActive(bool value)
 		{
@@ -175,6 +173,5 @@ namespace UnityEngine
 	{
 		public static float deltaTime;
 		public static float timeScale = 1;
-		public static float time => (float)Engine.clock;
 	}
 }
