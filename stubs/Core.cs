@@ -24,12 +24,7 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object o) { }
 		public static T[] FindObjectsOfType<T>() => Engine.Live().OfType<T>().ToArray();
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			var copy = Engine.Clone(original as GameObject);
-			copy.transform.position = position;
-			copy.transform.rotation = rotation;
-			return (T)(Object)copy;
-		}
+			=> (T)(Object)Engine.Clone(original as GameObject, position, rotation);
 	}
 
 	public sealed class GameObject : Object

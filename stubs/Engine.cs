@@ -174,11 +174,14 @@ namespace UnityEngine
 			c.destroyed = true;
 		}
 
-		internal static GameObject Clone(GameObject original)
+		// The copy stands at its place before it wakes, as in Unity.
+		internal static GameObject Clone(GameObject original, Vector3 position, Quaternion rotation)
 		{
 			var map = new Dictionary<Object, Object>();
 			var copy = CopyTree(original, null, map);
 			copy.name = original.name + "(Clone)";
+			copy.transform.position = position;
+			copy.transform.rotation = rotation;
 			foreach (var pair in map)
 				if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
 			if (loaded && copy.activeInHierarchy)

@@ -23,7 +23,6 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		File.Delete(prefs);
-		PlayerPrefs.file = prefs;
 		Console.SetOut(output);
 	}
 
