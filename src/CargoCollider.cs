@@ -17,7 +17,7 @@ public class CargoCollider : MonoBehaviour
     }
 
     /// <summary>
-    /// Cargo leaving this trigger counts as lost in timed levels; while logs are being loaded it
+    /// Cargo leaving this trigger counts as lost in career levels; while logs are being loaded it
     /// uncounts a log.
     /// </summary>
     void OnTriggerExit(Collider other)
@@ -30,7 +30,7 @@ public class CargoCollider : MonoBehaviour
                 return;
             }
 
-            if (DataContainer.instance.gameMode == DataContainer.GameModes.TIMED_LEVELS)
+            if (DataContainer.instance.gameMode == DataContainer.GameModes.CAREERMODE)
             {
                 GameMaster.instance.CargoLost();
             }

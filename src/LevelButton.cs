@@ -51,7 +51,7 @@ public class LevelButton : MonoBehaviour
 
 	public void LoadLevel()
 	{
-		DataContainer.instance.gameMode = DataContainer.GameModes.CAREER;
+		DataContainer.instance.gameMode = DataContainer.GameModes.CAREERMODE;
 		// Both stores take the zero-based index, so button 3 stores 2.
 		DataContainer.instance.currentLevel = levelNum - 1;
 		GameMaster.instance.gameLevel = levelNum -1;

@@ -68,7 +68,7 @@ namespace Assets.Source.Masters
         {
             // The timer only shows in timed levels while GameMaster counts time; its parent panel
             // is hidden at StartGame and reopened here on the first counted frame.
-            if (GameMaster.instance.countTime && DataContainer.instance.gameMode == DataContainer.GameModes.TIMED_LEVELS)
+            if (GameMaster.instance.countTime && DataContainer.instance.gameMode == DataContainer.GameModes.CAREERMODE)
             {
                 foreach (var item in timerTexts)
                 {

@@ -56,7 +56,7 @@ namespace Assets.Source.Misc
                 // nothing.
                 if (GameMaster.instance.gameState == GameMaster.GameState.Play)
                 {
-                    if(DataContainer.instance.gameMode == DataContainer.GameModes.TIMED_LEVELS)
+                    if(DataContainer.instance.gameMode == DataContainer.GameModes.CAREERMODE)
                     {
                         arrow.SetActive(false);
                         GameMaster.instance.ChangeGameState(GameMaster.GameState.Win);

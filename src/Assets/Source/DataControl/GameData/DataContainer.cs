@@ -12,9 +12,7 @@ namespace Assets.Source.DataControl.GameData
         public enum GameModes
         {
             FREERIDE,
-            CAREERMODE,
-            CAREER = CAREERMODE,
-            TIMED_LEVELS = CAREERMODE
+            CAREERMODE
         }
 
         public enum ControlTypes
