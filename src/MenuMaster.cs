@@ -218,7 +218,7 @@ public class MenuMaster : MonoBehaviour, IMessaging, ISingleton
             }
 			if (screen == ChangeModeMenu)
 			{
-				AudioMaster.instance.PLayMenuBG();
+				AudioMaster.instance.PlayMenuBG();
 			}
         }
 

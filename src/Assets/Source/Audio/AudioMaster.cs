@@ -44,8 +44,8 @@ namespace Assets.Source.Audio
             soundSource = cam.AddComponent<AudioSource>();
         }
 
-        public void PLayMenuBG() { Play(BGSource, menuMusic); }
-        public void PLayLevelBG() { Play(BGSource, levelMusic); }
+        public void PlayMenuBG() { Play(BGSource, menuMusic); }
+        public void PlayLevelBG() { Play(BGSource, levelMusic); }
         public void StopPlaying() { BGSource.Stop(); }
         public void PlayStartSound() { Play(levelResultSource, startSound); }
         public void PlayLevelComplete() { Play(levelResultSource, levelComplete); }

@@ -181,7 +181,7 @@ namespace Assets.Source.Masters
 				explosionTime = 0;
             }
         }
-        private void invokeKost()
+        private void clearCarVelocity()
         {
             playerCarGO.GetComponent<Rigidbody>().velocity = Vector3.zero;
         }
@@ -219,10 +219,10 @@ namespace Assets.Source.Masters
 
 
 
-            RCCCamManager temp = GameCameraGameObject.GetComponent<RCCCamManager>();
-            temp.currentCabinaCamTransform = CabinaCamerTransform[numCar];
-            temp.currentWheelCamTransform = WheelCamerTransform[numCar];
-            temp.currentUpCamTransform = UpCamerTransform[numCar];
+            RCCCamManager camManager = GameCameraGameObject.GetComponent<RCCCamManager>();
+            camManager.currentCabinaCamTransform = CabinaCamerTransform[numCar];
+            camManager.currentWheelCamTransform = WheelCamerTransform[numCar];
+            camManager.currentUpCamTransform = UpCamerTransform[numCar];
             UIMaster.instance.ApplyControls();
            
             // The listener of the previous start is removed, so the button calls the headlights of
@@ -236,11 +236,11 @@ namespace Assets.Source.Masters
             // The velocity is cleared several times over the first 0.7 s to stop any motion left
             // over from the previous run or spawn.
             playerCarGO.GetComponent<Rigidbody>().velocity = Vector3.zero;
-            Invoke("invokeKost",0.1f);
-            Invoke("invokeKost", 0.2f);
-            Invoke("invokeKost",0.3f);
-            Invoke("invokeKost", 0.5f);
-            Invoke("invokeKost",0.7f);
+            Invoke("clearCarVelocity",0.1f);
+            Invoke("clearCarVelocity", 0.2f);
+            Invoke("clearCarVelocity",0.3f);
+            Invoke("clearCarVelocity", 0.5f);
+            Invoke("clearCarVelocity",0.7f);
             
             GMHZ_Show.Instance.show_on_timer = DataContainer.instance.gameMode == DataContainer.GameModes.FREERIDE;
             GMHZ_Show.Instance.ShowNow();
@@ -305,11 +305,11 @@ namespace Assets.Source.Masters
         private void UpdateCarUpgrades()
         {
             int tiresLevel = DataContainer.instance.upgradesData[DataContainer.instance.currentCar].tires;
-            int brakeLebel = DataContainer.instance.upgradesData[DataContainer.instance.currentCar].brakes;
+            int brakeLevel = DataContainer.instance.upgradesData[DataContainer.instance.currentCar].brakes;
             int engineLevel = DataContainer.instance.upgradesData[DataContainer.instance.currentCar].engine;
 
             playerCarGO.GetComponent<RCCCarControllerV2>().engineTorque = defaultEngineTorque + engineLevel * defaultEngineTorque / 20;
-            playerCarGO.GetComponent<RCCCarControllerV2>().brake = defaultBrakeTorque + brakeLebel * defaultBrakeTorque / 20;
+            playerCarGO.GetComponent<RCCCarControllerV2>().brake = defaultBrakeTorque + brakeLevel * defaultBrakeTorque / 20;
             grip = 0.9f + 0.01f * tiresLevel;
         }
 

@@ -140,7 +140,7 @@ namespace Assets.Source.Masters
                 item.transform.parent.gameObject.SetActive(false);
             }
             AudioMaster.instance.StopPlaying();
-            AudioMaster.instance.PLayLevelBG();
+            AudioMaster.instance.PlayLevelBG();
 
 
             // Calling LowGear/DiffLock when the flag is already on flips both the button graphics
@@ -179,7 +179,7 @@ namespace Assets.Source.Masters
             countDown.SetActive(true);
             AudioMaster.instance.StopPlaying();
 
-            AudioMaster.instance.PLayLevelBG();
+            AudioMaster.instance.PlayLevelBG();
             AudioMaster.instance.PlayStartSound();
             int timer = 3;
             WaitForSeconds wfs = new WaitForSeconds(0.65f);
@@ -294,7 +294,7 @@ namespace Assets.Source.Masters
         /// For ten frames, hides kostilUIcloseWindow whenever the game is paused, so the window
         /// stays closed after a steering choice.
         /// </summary>
-        private IEnumerator kostilEnumerator()
+        private IEnumerator hideCloseWindowEnumerator()
         {
             var i = 0;
             while(i<10)
@@ -318,7 +318,7 @@ namespace Assets.Source.Masters
             GameMaster.instance.playerCarGO.GetComponent<RCCCarControllerV2>().useAccelerometerForSteer = false;
 
             DataContainer.instance.controlType = DataContainer.ControlTypes.WHEEL;
-            StartCoroutine(kostilEnumerator());
+            StartCoroutine(hideCloseWindowEnumerator());
         }
 
         public void ControlsGyro()
@@ -332,7 +332,7 @@ namespace Assets.Source.Masters
             GameMaster.instance.playerCarGO.GetComponent<RCCCarControllerV2>().useAccelerometerForSteer = true;
 
             DataContainer.instance.controlType = DataContainer.ControlTypes.GYRO;
-            StartCoroutine(kostilEnumerator());
+            StartCoroutine(hideCloseWindowEnumerator());
         }
 
         public void ControlsArrows()
@@ -347,7 +347,7 @@ namespace Assets.Source.Masters
             GameMaster.instance.playerCarGO.GetComponent<RCCCarControllerV2>().useAccelerometerForSteer = false;
 
             DataContainer.instance.controlType = DataContainer.ControlTypes.ARROW;
-            StartCoroutine(kostilEnumerator());
+            StartCoroutine(hideCloseWindowEnumerator());
         }
 
         public void CountCrashes(int crashNum, int limit)
@@ -468,7 +468,7 @@ namespace Assets.Source.Masters
         /// Every 0.5 s sets the car's gear, then flips the scrollbar again, which also triggers
         /// ChangeGear through its listener.
         /// </summary>
-        IEnumerator GearBoxKostil()
+        IEnumerator GearBoxFlipLoop()
         {
             rcc = GameMaster.instance.playerCarGO.GetComponent<RCCCarControllerV2>();
 
