@@ -72,7 +72,7 @@ public class HitTheGround : MonoBehaviour {
 		RaycastHit hit;
 		// Only terrain within distanceForCrash below the car counts; falling onto objects with
 		// other tags never crashes.
-		if(Physics.Raycast(transform.position, Vector3.down, out hit, distanceForCrash) && (hit.collider).CompareTag("Terrain")) {
+		if(Physics.Raycast(transform.position, Vector3.down, out hit, distanceForCrash) && hit.collider.CompareTag("Terrain")) {
 			
 			// Falling gives negative y velocity, so with crashSpeed 9 a speed of -10 crashes and
 			// -8 does not.

@@ -56,8 +56,8 @@ public class MenuMaster : MonoBehaviour, IMessaging, ISingleton
 	private void GameStateChanged(object val)
 	{
 		Debug.Log ("Current game state: " + val.ToString ());
-		// Unboxes through int because the state arrives as an object.
-		GameMaster.GameState state = (GameMaster.GameState)(int)val;
+		// Unboxes the state, which arrives as an object.
+		GameMaster.GameState state = (GameMaster.GameState)val;
 		switch (state)
 		{
             case GameMaster.GameState.StartMenu:

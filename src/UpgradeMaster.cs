@@ -36,12 +36,12 @@ public class UpgradeMaster : MonoBehaviour
 
     void UpdateAll()
     {
-        UpdateButton(ref engineLevelText, ud.engine, ref engineBtn, ref enginePriceText);
-        UpdateButton(ref brakesLevelText, ud.brakes, ref brakesBtn, ref brakesPriceText);
-        UpdateButton(ref tiresLevelText, ud.tires, ref tiresBtn, ref tiresPriceText);
+        UpdateButton(engineLevelText, ud.engine, engineBtn, enginePriceText);
+        UpdateButton(brakesLevelText, ud.brakes, brakesBtn, brakesPriceText);
+        UpdateButton(tiresLevelText, ud.tires, tiresBtn, tiresPriceText);
     }
 
-    void UpdateButton(ref Text lvlText, int level, ref Button button, ref Text priceText)
+    void UpdateButton(Text lvlText, int level, Button button, Text priceText)
     {
         // With prices of length 4, a level of 3 or more hides the button and shows the current
         // level as final.

@@ -227,8 +227,8 @@ namespace Assets.Source.Masters
            
             // The listener of the previous start is removed, so the button calls the headlights of
             // this run's car once.
-            LightButtonGameObject.GetComponent<Button>().onClick.RemoveAllListeners();
-            LightButtonGameObject.GetComponent<Button>().onClick.AddListener(delegate 
+            LightButtonGameObject.onClick.RemoveAllListeners();
+            LightButtonGameObject.onClick.AddListener(delegate 
             {
                 clickButtonLight(numCar);
             });
@@ -393,7 +393,7 @@ namespace Assets.Source.Masters
             }
             crashLimit = ls.crashCount;
             // A time limit of 0 or less means the level has no time limit.
-            countTime = ls.timeLimit > 0 ? true : false;
+            countTime = ls.timeLimit > 0;
             timer = ls.timeLimit;
             crashCounter = 0;
             _crashTimeout = 0;

@@ -129,10 +129,6 @@ namespace Assets.Source.Masters
 
         public void StartGame()
         {
-            // onlyOnce is a local set to true on every call, so the coroutine restart below runs
-            // on each StartGame.
-            bool onlyOnce = true;
-
             CraneUI.SetActive(false);
 
             foreach (var item in timerTexts)
@@ -161,14 +157,10 @@ namespace Assets.Source.Masters
                 chooseSteeringScreen.SetActive(true);
                 DataContainer.instance.showControlsSetup = false;
             }
-            if (onlyOnce)
-            {
-                // Stops any earlier countdown so two countdowns never drive the same text and car
-                // controller.
-                this.StopAllCoroutines();
-                this.StartCoroutine(LevelBGMusicOn());
-                onlyOnce = false;
-            }
+            // Stops any earlier countdown so two countdowns never drive the same text and car
+            // controller.
+            this.StopAllCoroutines();
+            this.StartCoroutine(LevelBGMusicOn());
         }
 
         IEnumerator LevelBGMusicOn()
